@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using SkateSkape.Example;
 using Xunit;
 
 namespace SkateSkape.Tests
@@ -84,6 +85,22 @@ namespace SkateSkape.Tests
 
             Assert.Equal(2, PlayerPrefs.GetInt("turnsTakenLevel0"));
             Assert.Equal(2, host.Values["TurnsTakenRecord"].Value);
+        }
+
+        [Fact]
+        public void RecordOutlastsANewRun()
+        {
+            host.Command("start");
+            host.Command("d");
+            host.Command("s");
+            host.Command("a");
+            host.Manager.NextLevel();
+            host.RunFrames();
+
+            Host next = new Host();
+            next.Command("start");
+
+            Assert.Equal(3, next.Values["TurnsTakenRecord"].Value);
         }
 
         [Fact]

@@ -81,12 +81,14 @@ namespace SkateSkape.DataObjects
         }
 
         /// <summary>
-        /// Runs before currentLevel changes, so the first call saves the record of the level being
-        /// left. Then the record of the incoming level is read, or 0 if none is stored.
+        /// Runs before currentLevel changes, so it saves the record of the level being left; nothing
+        /// is saved before the first level of a run has started. Then the record of the incoming level
+        /// is read, or 0 if none is stored.
         /// </summary>
         private void ResetVariables(int level)
         {
-            SetRecordValue(currentLevel);
+            if (mapDataPopulator != null)
+                SetRecordValue(currentLevel);
 
             hasBlueKey.SetValue(0);
             hasRedKey.SetValue(0);
