@@ -24,6 +24,7 @@ namespace SkateSkape.Example
     {
         public const string Commands = "Commands: w a s d (move), + - (level), start, restart, menu, quit";
 
+        // The first five are also the names of the GameManager's fields.
         private static readonly string[] valueNames = { "hasBlueKey", "hasRedKey", "hasYellowKey", "hasGreenKey", "selectedLevel",
             "CrystalsRemaining", "TurnsTaken", "TurnsTakenRecord" };
 

@@ -72,23 +72,15 @@ namespace UnityEngine
         public static Quaternion identity => new Quaternion();
     }
 
+    /// <summary>
+    /// Only named: nothing is drawn.
+    /// </summary>
     public struct Color
     {
-        public float r;
-        public float g;
-        public float b;
-
-        public Color(float r, float g, float b)
-        {
-            this.r = r;
-            this.g = g;
-            this.b = b;
-        }
-
-        public static Color red => new Color(1, 0, 0);
-        public static Color green => new Color(0, 1, 0);
-        public static Color blue => new Color(0, 0, 1);
-        public static Color yellow => new Color(1, 0.92f, 0.016f);
+        public static Color red => new Color();
+        public static Color green => new Color();
+        public static Color blue => new Color();
+        public static Color yellow => new Color();
     }
 
     public static class Mathf
