@@ -131,11 +131,12 @@ namespace SkateSkape.Example
             var cells = Object.FindObjectsOfType<BoxCollider2D>().ToLookup(c => Vector3Int.RoundToInt(c.transform.position), c => c.gameObject.name);
             if (cells.Count == 0)
                 return string.Empty;
+            int left = cells.Min(c => c.Key.x), right = cells.Max(c => c.Key.x), bottom = cells.Min(c => c.Key.y);
             StringBuilder board = new StringBuilder();
-            for (int y = cells.Max(c => c.Key.y); y >= cells.Min(c => c.Key.y); y--)
+            for (int y = cells.Max(c => c.Key.y); y >= bottom; y--)
             {
-                for (int x = cells.Min(c => c.Key.x); x <= cells.Max(c => c.Key.x); x++)
-                    board.Append(cells.FirstOrDefault(c => c.Key.x == x && c.Key.y == y)?.First() ?? " ");
+                for (int x = left; x <= right; x++)
+                    board.Append(cells[new Vector3Int { x = x, y = y }].FirstOrDefault() ?? " ");
                 board.AppendLine();
             }
             return board.ToString();

@@ -66,7 +66,7 @@ namespace UnityEngine
         private static Dictionary<string, int> values;
 
         /// <summary>
-        /// Stand-in only: the file that Save writes; setting it reads what the file holds.
+        /// Stand-in only: the file that Save writes; setting it reads what the file holds on next use.
         /// </summary>
         public static string File
         {
@@ -74,7 +74,7 @@ namespace UnityEngine
             set
             {
                 file = value;
-                Load();
+                values = null;
             }
         }
 

@@ -25,17 +25,18 @@ namespace SkateSkape.Tests
             host = new Host();
         }
 
-        protected static string Level(int level) =>
-            File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Levels", $"Level{level}.txt"));
+        protected static string Level(int level) => File.ReadAllText(LevelFile(level));
 
         /// <summary>
         /// Writes the map as a level of its own and populates the scene from it.
         /// </summary>
         protected void Map(string map)
         {
-            File.WriteAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Levels", $"Level{TestLevel}.txt"), map);
+            File.WriteAllText(LevelFile(TestLevel), map);
             new MapDataPopulator(host.PrefabSet, host.Values["CrystalsRemaining"]).Populate(TestLevel);
         }
+
+        private static string LevelFile(int level) => Path.Combine(AppContext.BaseDirectory, "Resources", "Levels", $"Level{level}.txt");
 
         /// <summary>
         /// A map's rows as the host prints them.
