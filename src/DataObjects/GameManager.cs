@@ -105,8 +105,7 @@ namespace SkateSkape.DataObjects
         private void OnEnable()
         {
             // Caps the level selector at the highest map index found in Resources.
-            int maps = MapDataPopulator.GetTotalMaps();
-            selectedLevel.SetLimit(maps);
+            selectedLevel.SetLimit(MapDataPopulator.GetTotalMaps());
         }
 
         public void StartLevel(IntegerValue level)

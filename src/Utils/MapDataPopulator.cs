@@ -24,8 +24,7 @@ namespace SkateSkape.Utils
 
         private GameObject addObject(GameObject prefab, Vector2Int position)
         {
-            var result =  Object.Instantiate(prefab, new Vector3(position.x, position.y, 0), Quaternion.identity);
-            return result;
+            return Object.Instantiate(prefab, new Vector3(position.x, position.y, 0), Quaternion.identity);
         }
 
         /// <summary>
@@ -35,7 +34,7 @@ namespace SkateSkape.Utils
         public bool MapExists(int mapNum)
         {
             TextAsset text = Resources.Load<TextAsset>($"{DATA_PATH_PREFIX}{mapNum}");
-            return (bool)text;
+            return text;
         }
 
         /// <summary>
