@@ -6,7 +6,7 @@ using Xunit;
 namespace SkateSkape.Tests
 {
     /// <summary>
-    /// Jobs 10 to 16: starting, restarting and advancing levels, scenes, records, the selector and
+    /// Starting, restarting and advancing levels, scenes, records, the selector and
     /// level texts, through the GameManager as the example sets it up.
     /// </summary>
     public class GameTests : HostTest

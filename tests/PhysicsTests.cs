@@ -14,7 +14,7 @@ using Xunit;
 namespace SkateSkape.Tests
 {
     /// <summary>
-    /// Jobs 1 to 9: input, sliding, pushing, pickups, blockers, texts, values and maps.
+    /// Input, sliding, pushing, pickups, blockers, texts, values and maps.
     /// </summary>
     public class PhysicsTests : HostTest
     {
